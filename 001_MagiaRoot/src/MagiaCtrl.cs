@@ -22,6 +22,31 @@ namespace DralaTix
             m_cBtn = null;
         }
 
+        public bool StartObject()
+        {
+            try
+            {
+                m_Magia = new Magia.Magia();
+            }
+            catch (Exception)
+            {
+                m_Magia = null;
+                return false;
+            }
+
+            m_Magia.DoubleClick += new Magia.__Magia_DoubleClickEventHandler(Magia_DoubleClickEventHandler);
+            m_Magia.WindowState += new Magia.__Magia_WindowStateEventHandler(Magia_WindowStateEventHandler);
+
+            Office.CommandBar cbCell = m_App.CommandBars["Cell"];
+            m_cBtn = (Office.CommandBarButton)cbCell.Controls.Add(Office.MsoControlType.msoControlButton, Type.Missing, Type.Missing, Type.Missing, true);
+            m_cBtn.Caption = "Pick Assembly";
+            m_cBtn.Click += new Office._CommandBarButtonEvents_ClickEventHandler(PickAssembly_Click);
+
+            m_Active();
+            WindowShow();
+            return true;
+        }
+
         public void WindowShow()
         {
             if (m_Magia != null)

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using Excel = Microsoft.Office.Interop.Excel;
-using Microsoft.Office.Tools.Excel.Extensions;
 using System.Windows.Forms;
 using System.Reflection;
 using System.Runtime.InteropServices;
@@ -51,8 +50,7 @@ namespace DralaTix
             bool bRet = false;
             try
             {
-                Type t = Type.GetTypeFromCLSID(new Guid("DB5F858B-7407-4FAF-9266-C3771322979D"));
-                m_DBConn = (DBConn)Activator.CreateInstance(t);
+                m_DBConn = new DBConn();
                 if (m_DBConn != null)
                     bRet = true;
             }
@@ -516,12 +514,12 @@ namespace DralaTix
                     {
                         int nLbl = 7;
                         int nLblNxt, nLblCnt;
-                        sTitle = FindLabelWithInRange(ws, nLbl, nRow);
+                        sTitle = FindLabelWithInRange(ws, ref nLbl, nRow);
                         do
                         {
                             nLblCnt = nLbl;
                             nLbl++;
-                            sLabel = FindLabelWithInRange(ws, nLbl, nRow);
+                            sLabel = FindLabelWithInRange(ws, ref nLbl, nRow);
                             tRow.lTableId = m_DBConn.CreateNewTable(sTitle);   // use subtitle as table name
                             tRow.sLabel = sTitle;
                             if (sLabel.Length == 0)
@@ -641,7 +639,7 @@ namespace DralaTix
                 m_nReadRow++;
             return bRet;
         }
-        private string FindLabelWithInRange(Excel::Worksheet ws, int nStart, int nStop)
+        private string FindLabelWithInRange(Excel::Worksheet ws, ref int nStart, int nStop)
         {  // return empty string if none
             string sRet = "";
             string sCmp = "";
@@ -664,6 +662,7 @@ namespace DralaTix
                         rng.Offset[0, 8].Value == null)
                     {   // valid subtitle
                         sRet = (string)oValue;
+                        nStart = i;
                         break;
                     }
                 }

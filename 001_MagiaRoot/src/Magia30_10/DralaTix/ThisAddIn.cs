@@ -4,8 +4,6 @@ using Excel = Microsoft.Office.Interop.Excel;
 using Office = Microsoft.Office.Core;
 using Microsoft.Office.Tools;
 using Microsoft.Office.Tools.Excel;
-using MagiaLib.Etabs;
-using MagiaLib.Base;
 using System.Runtime;
 
 namespace DralaTix
@@ -14,6 +12,15 @@ namespace DralaTix
     {
         private Excel.Application m_App;
         private MagiaCtrl m_MagiaCtrl;
+
+        public WorkBookEvents(Excel.Application App, MagiaCtrl MagiaCtrl)
+        {
+            m_App = App;
+            m_MagiaCtrl = MagiaCtrl;
+            m_App.WorkbookActivate += new Excel.AppEvents_WorkbookActivateEventHandler(m_App_WorkbookActivate);
+            m_App.WorkbookOpen += new Excel.AppEvents_WorkbookOpenEventHandler(m_App_WorkbookOpen);
+        }
+
         private void SaveWorkBook(Excel.Workbook wb)
         {
             frmNewProject dlg = new frmNewProject();
@@ -133,5 +140,10 @@ namespace DralaTix
             }
         }
         #endregion
+    }
+
+    public class SetBillMatArg : EventArgs
+    {
+        public bool BOwn { get; set; }
     }
 }

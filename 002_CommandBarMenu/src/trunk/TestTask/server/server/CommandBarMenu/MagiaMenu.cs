@@ -5,9 +5,9 @@ using System.Windows.Forms;
 using System.Drawing;
 using Microsoft.Office.Core;
 using Microsoft.Office.Interop.Excel;
-using MagiaAddin.Properties;
+using DralaTix.Properties;
 
-namespace MagiaAddin
+namespace DralaTix
 {
     partial class MagiaMenu
     {
@@ -264,9 +264,9 @@ namespace MagiaAddin
             string TemplatePath = m_XmlHand.sTemplatePath;
             string TemplateFile = m_XmlHand.sTemplate;
             
-            if ((TemplatePath != "Empty") && (TemplateFile != "Empty"))
+            if ((TemplatePath != "Empty") && (TemplateFile != "Empty") && System.IO.File.Exists(TemplatePath + "\\" + TemplateFile))
             {
-                m_App.Workbooks.Add(TemplatePath + TemplateFile);
+                m_App.Workbooks.Add(TemplatePath + "\\" + TemplateFile);
                 return;
             }
             string szMessage = "The path or template file name is incorrect.\n" +
@@ -306,7 +306,7 @@ namespace MagiaAddin
                 NWSheet.CreateNewSheet(aSheets[0], aSheets[1], NewWorkSheet.WorkSheetType.wsMagiaStandard);
                 if (!WorkSheetExist(Properties.Resources.IDS_SHT_NAME))
                 {
-                    aSheets = new string [2];
+                    aSheets = new string[] { Properties.Resources.IDS_SHT_NAME, Properties.Resources.IDS_SHT_NAME };
                     NWSheet.CreateNewSheet(aSheets[0], aSheets[1], NewWorkSheet.WorkSheetType.wsMagiaHidden);
                 }
             }
