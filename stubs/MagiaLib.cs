@@ -71,7 +71,7 @@ namespace MagiaLib
     {
         internal static List<string[]> Read()
         {
-            string sFile = Path.Combine(Path.GetDirectoryName(typeof(Catalog).Assembly.Location), "catalog.txt");
+            string sFile = Path.Combine(Path.GetDirectoryName(new Uri(typeof(Catalog).Assembly.CodeBase).LocalPath), "catalog.txt");
             return File.ReadAllLines(sFile).Where(s => s.Length > 0 && s[0] != '#').Select(s => s.Split('\t')).ToList();
         }
     }
