@@ -515,7 +515,7 @@ namespace DralaTix
                         int nLbl = 7;
                         int nLblNxt, nLblCnt;
                         sTitle = FindLabelWithInRange(ws, ref nLbl, nRow);
-                        do
+                        while (sTitle.Length > 0)
                         {
                             nLblCnt = nLbl;
                             nLbl++;
@@ -530,7 +530,7 @@ namespace DralaTix
                             tRow.sRange = sRange;
                             WriteToSheet(wsMain, tRow, BMROWINFOCONST.bmiSubSheetLabel);   // SubsheetLabel
                             sTitle = sLabel;
-                        } while (sTitle.Length > 0);
+                        }
                     }
                 }
                 m_App.StatusBar = "Surveyed Sheet No. " + Convert.ToString(i + 1)
