@@ -119,8 +119,6 @@ namespace Microsoft.Office.Interop.Excel
             m_App = App;
         }
 
-        public int Count { get { return m_List.Count; } }
-
         public Workbook this[object Index]
         {
             get
@@ -273,7 +271,6 @@ namespace Microsoft.Office.Interop.Excel
         }
 
         public Range Range { get { return new Range(this, 1, 1, XLHelper.MaxRowNumber, XLHelper.MaxColumnNumber); } }
-        public Range Cells { get { return Range; } }
         public Range Rows { get { return Range.Rows; } }
         public Range Columns { get { return Range.Columns; } }
 

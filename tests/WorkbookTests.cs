@@ -104,7 +104,7 @@ namespace MagiaTests
             Answer(Press("Yes"), Press("Cancel"));
             s.Run("click " + sNewProject);
             Assert.StartsWith("Options: ", Seen[1]);
-            Assert.Equal(1, s.App.Workbooks.Count);
+            Assert.Equal(1, s.App.Workbooks.Cast<object>().Count());
         }
 
         [Fact]
@@ -122,7 +122,7 @@ namespace MagiaTests
             using (Answer(File(sProject, "Open"), Press("Cancel")))
                 s.Run("click Open...");
             Assert.Single(Seen);
-            Assert.Equal(5, s.App.Workbooks.Count);
+            Assert.Equal(5, s.App.Workbooks.Cast<object>().Count());
             Assert.Equal("Smith Hall.xlsx", s.App.ActiveWorkbook.Name);
             Assert.True(s.Enabled("Bill of Material..."));
         }
