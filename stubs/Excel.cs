@@ -121,13 +121,7 @@ namespace Microsoft.Office.Interop.Excel
 
         public Workbook this[object Index]
         {
-            get
-            {
-                if (Index is string)
-                    return m_List.FirstOrDefault(wb => string.Equals(wb.Name, (string)Index, StringComparison.OrdinalIgnoreCase))
-                        ?? throw new COMException("Subscript out of range");
-                return m_List[Convert.ToInt32(Index) - 1];
-            }
+            get { return Sheets.ByIndex(m_List, Index, wb => wb.Name); }
         }
 
         // A new workbook with one sheet, or a new one from a template; it becomes the active workbook.
@@ -209,13 +203,16 @@ namespace Microsoft.Office.Interop.Excel
 
         public Worksheet this[object Index]
         {
-            get
-            {
-                if (Index is string)
-                    return m_List.FirstOrDefault(ws => string.Equals(ws.Name, (string)Index, StringComparison.OrdinalIgnoreCase))
-                        ?? throw new COMException("Invalid index.");
-                return m_List[Convert.ToInt32(Index) - 1];
-            }
+            get { return ByIndex(m_List, Index, ws => ws.Name); }
+        }
+
+        // By name, in any case, or by number from 1.
+        internal static T ByIndex<T>(List<T> list, object Index, Func<T, string> Name)
+        {
+            if (Index is string)
+                return list.FirstOrDefault(x => string.Equals(Name(x), (string)Index, StringComparison.OrdinalIgnoreCase))
+                    ?? throw new COMException("Invalid index.");
+            return list[Convert.ToInt32(Index) - 1];
         }
 
         // A new sheet after the one given (else before the one given, else before the active one); it becomes active.

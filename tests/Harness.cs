@@ -12,7 +12,7 @@ using Excel = Microsoft.Office.Interop.Excel;
 namespace MagiaTests
 {
     // One host example with its own data folder (HKLM\SOFTWARE\Magia\DataPath), as a user starts it.
-    public sealed class Session
+    internal sealed class Session
     {
         public readonly string sData = Path.Combine(Path.GetTempPath(), "magia-" + Guid.NewGuid().ToString("N"));
         public ExcelHost.Host Host;
@@ -81,7 +81,7 @@ namespace MagiaTests
     }
 
     // Answers the next modal dialogs in turn, as a user would; each answer is handed the dialog.
-    public static class Dialogs
+    internal static class Dialogs
     {
         public static readonly List<string> Seen = new List<string>();
 
