@@ -207,7 +207,7 @@ namespace Microsoft.Office.Interop.Excel
         }
 
         // By name, in any case, or by number from 1.
-        internal static T ByIndex<T>(List<T> list, object Index, Func<T, string> Name)
+        internal static T ByIndex<T>(List<T> list, object Index, Func<T, string> Name) where T : class
         {
             if (Index is string)
                 return list.FirstOrDefault(x => string.Equals(Name(x), (string)Index, StringComparison.OrdinalIgnoreCase))
