@@ -24,6 +24,7 @@ namespace MagiaTests
 
         public Session(string sMode, bool bTemplate = false)
         {
+            Dialogs.Watch();
             Directory.CreateDirectory(sData);
             if (bTemplate)
                 File.Copy(Path.Combine(Root, "001_MagiaRoot", "Data", "MagiaT.xltx"), Path.Combine(sData, "MagiaT.xltx"));
@@ -84,6 +85,29 @@ namespace MagiaTests
     internal static class Dialogs
     {
         public static readonly List<string> Seen = new List<string>();
+
+        [ThreadStatic]
+        private static Timer s_Watch;
+
+        // A dialog that no answer expects is closed after a second or two, so that the test fails instead of hanging.
+        public static void Watch()
+        {
+            if (s_Watch != null)
+                return;
+            Form stuck = null;
+            s_Watch = new Timer { Interval = 1500 };
+            s_Watch.Tick += (s, e) =>
+            {
+                Form f = Application.OpenForms.Cast<Form>().LastOrDefault(x => x.Modal && x.Visible);
+                if (f != null && f == stuck)
+                {
+                    Seen.Add("unanswered " + f.Text);
+                    f.Close();
+                }
+                stuck = f;
+            };
+            s_Watch.Start();
+        }
 
         public static IDisposable Answer(params Action<Form>[] aAnswers)
         {
