@@ -445,7 +445,7 @@ namespace Microsoft.Office.Interop.Excel
         {
             set
             {
-                if (m_nRow1 == 1 && m_nRow2 == XLHelper.MaxRowNumber)
+                if (WholeColumns)
                     foreach (IXLColumn col in m_ws.m_Xl.Columns(m_nCol1, m_nCol2)) { if (value) col.Hide(); else col.Unhide(); }
                 else
                     foreach (IXLRow row in m_ws.m_Xl.Rows(m_nRow1, m_nRow2)) { if (value) row.Hide(); else row.Unhide(); }
@@ -475,13 +475,15 @@ namespace Microsoft.Office.Interop.Excel
             return new Range(m_ws, found.Address.RowNumber, found.Address.ColumnNumber, found.Address.RowNumber, found.Address.ColumnNumber);
         }
 
+        private bool WholeColumns { get { return m_nRow1 == 1 && m_nRow2 == XLHelper.MaxRowNumber; } }
+
         private IXLRange XlRange { get { return m_ws.m_Xl.Range(m_nRow1, m_nCol1, m_nRow2, m_nCol2); } }
 
         private IXLStyle Style
         {
             get
             {
-                if (m_nRow1 == 1 && m_nRow2 == XLHelper.MaxRowNumber)
+                if (WholeColumns)
                     return m_ws.m_Xl.Columns(m_nCol1, m_nCol2).Style;
                 return XlRange.Style;
             }
