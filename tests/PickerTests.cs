@@ -48,9 +48,12 @@ namespace MagiaTests
         public void PickedRowRules()
         {
             Session s = new Session("ribbon");
-            s.Run("new", "select A7", "set A7 3");
             DralaTix.MagiaCtrl ctrl = new DralaTix.MagiaCtrl(s.App);
             string sPicked = "110.25\t3/4\" EMT\t110.25\tFT\t1.85\t0.06";
+
+            // No workbook open: nothing to type into.
+            ctrl.Magia_DoubleClickEventHandler(sPicked, 1, 0);
+            s.Run("new", "select A7", "set A7 3");
 
             // Too few fields, or none: nothing is typed.
             using (Answer(Press("Cancel")))
@@ -74,6 +77,12 @@ namespace MagiaTests
             Answer(Press("OK"));
             ctrl.Magia_DoubleClickEventHandler("220.2\tDuplex\t220.2\tEA\t12.4\t0.6", 1, 0);
             Assert.Equal(new object[] { "Duplex", 220.2, "EA", 12.4, 0.6 }, new[] { "B7", "C7", "D7", "E7", "H7" }.Select(c => s.Value(c)));
+
+            // More fields than six: the first ones are typed.
+            s.Run("select A7");
+            Answer(Press("OK"));
+            ctrl.Magia_DoubleClickEventHandler("410.2\tPanelboard\t410.2\tEA\t385\t6\t078621004102\tL410-20\tx\ty", 1, 0);
+            Assert.Equal(new object[] { "Panelboard", 410.2, "EA", 385.0, 6.0 }, new[] { "B7", "C7", "D7", "E7", "H7" }.Select(c => s.Value(c)));
         }
     }
 }

@@ -119,7 +119,7 @@ namespace DralaTix
             int[] lIndexArray;
 
             StrArray = null;
-            lIndexArray = new int[9];
+            lIndexArray = new int[sData.Split('\t').Length];
 
             lCount = CountOccurrences(sData, "\t", lIndexArray);
 
@@ -183,6 +183,7 @@ namespace DralaTix
             Excel.Range rng;
 
             if (sData == "") return;
+            if (m_App.ActiveWorkbook == null) return;
             if (!CreateStringArray(sData, out StrArray)) return;
 
             lCount = StrArray.GetUpperBound(0);
