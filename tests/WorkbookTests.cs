@@ -22,7 +22,10 @@ namespace MagiaTests
         public void NewSheetAddsAFormattedMagiaSheetAndTheHiddenSheetOnce(string sMode, string sNewSheet)
         {
             Session s = new Session(sMode);
-            s.Run("new");
+            using (Answer(Press("OK", "txtSheetName", "Lighting")))
+                s.Run("click " + sNewSheet);    // no workbook: nothing is asked or added
+            Assert.Empty(Seen);
+            s.Run("new", "set B3 24117");
             Answer(Press("OK", "txtSheetName", "Lighting", "txtTabName", "Light"));
             s.Run("click " + sNewSheet, "select Sheet1!A1");
             Answer(Press("OK", "txtSheetName", "Power", "txtTabName", "Power"));
@@ -31,8 +34,8 @@ namespace MagiaTests
             {
                 Assert.Equal("Sheet1 Power Light Hidden", string.Join(" ", wb.Worksheets.Select(w => w.Name)));
                 IXLWorksheet ws = wb.Worksheet("Light");
-                Assert.Equal("ELECTRICAL PRICING SHEET|Lighting|PROJECT:|DATE:|Magia02",
-                    string.Join("|", new[] { "A1", "B2", "A3", "A4", "A6" }.Select(c => ws.Cell(c).GetString())));
+                Assert.Equal("ELECTRICAL PRICING SHEET|Lighting|PROJECT:|24117|DATE:|Magia02",
+                    string.Join("|", new[] { "A1", "B2", "A3", "B3", "A4", "A6" }.Select(c => ws.Cell(c).GetString())));
                 Assert.Equal("Quantity|Description|Assembly|Unit|Mat Unit|Mat Unit|Mat Ext|Lab Unit|Lab Ext",
                     string.Join("|", ws.Range("A5:I5").Cells().Select(c => c.GetString())));
                 Assert.True(ws.Row(6).IsHidden);

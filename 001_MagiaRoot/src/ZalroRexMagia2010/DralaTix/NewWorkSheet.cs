@@ -129,7 +129,7 @@ namespace DralaTix
             
             ar_col_width = m_XmlHand.arSheetColSize;
             Excel.Range range = sht.Range["A1", System.Reflection.Missing.Value];
-            if (ar_col_width == null || ar_col_width.Length < 8)
+            if (ar_col_width == null || ar_col_width.Length < 9)
             {
                 ar_col_width = LoadDefaultColWidths();
             }
@@ -197,9 +197,9 @@ namespace DralaTix
             foreach (Excel.Worksheet ws in m_App.Worksheets)
             {
                 if (ws.Range["B3", System.Reflection.Missing.Value].get_Value(System.Reflection.Missing.Value) != null
-                    && ws.Range["B3", System.Reflection.Missing.Value].get_Value(System.Reflection.Missing.Value) != "")
+                    && Convert.ToString(ws.Range["B3", System.Reflection.Missing.Value].get_Value(System.Reflection.Missing.Value)) != "")
                 {
-                    str = ws.Range["B3", System.Reflection.Missing.Value].get_Value(System.Reflection.Missing.Value);
+                    str = Convert.ToString(ws.Range["B3", System.Reflection.Missing.Value].get_Value(System.Reflection.Missing.Value));
                     break;
                 }
             }

@@ -145,6 +145,9 @@ namespace DralaTix
 
         private void NewSheet_Click(object sender, RibbonControlEventArgs e)
         {
+            if (m_App.ActiveWorkbook == null) {
+                return;
+            }
             // Create dialog for new sheet name
             String[] sArray = new String[2];
             bool bRet = GetNewSheetName(sArray);
@@ -164,6 +167,9 @@ namespace DralaTix
 
         private void BillMaterial_Click(object sender, RibbonControlEventArgs e)
         {
+            if (m_App.ActiveWorkbook == null) {
+                return;
+            }
             // Make calls to library to create bill of material
             Excel.Worksheet BillMatSheet;
             String BMName = Resources.IDS_BILLMATNAME;

@@ -201,6 +201,8 @@ namespace DralaTix
         
         public void ehBillMat_Click(CommandBarButton Ctrl, ref bool CancelDefault)
         {
+            if (m_App.ActiveWorkbook == null)
+                return;
             string sTabName = Properties.Resources.IDS_BILLMATNAME;
             string sSheetName = sTabName;
             int ii = 0;
@@ -299,6 +301,8 @@ namespace DralaTix
         private void ehSheetNew_Click(CommandBarButton Ctrl, ref bool CancelDefault)
         {
             string[] aSheets = new string[2];
+            if (m_App.ActiveWorkbook == null)
+                return;
             if (GetNewSheetName(aSheets))
             {
                 NewWorkSheet NWSheet = new NewWorkSheet(m_App, m_XmlHand);
