@@ -11,10 +11,10 @@ namespace MagiaTests
     {
         // A named project from the template: sheet Estimate with a row before its subtitles Lighting and Power
         // and a row with its own prices but no code; sheet Site with no subtitle.
-        private static Session Project(string sMode, string sNewProject, string sNewSheet)
+        private static Session Project(string sMode, string sNewProject, string sNewSheet, string sName = "Smith Hall")
         {
             Session s = new Session(sMode, true);
-            Answer(Press("OK", "txtProjectName", "Smith Hall"), File(Path.Combine(s.sData, "Smith Hall.xlsx"), "Save"));
+            Answer(Press("OK", "txtProjectName", sName), File(Path.Combine(s.sData, sName + ".xlsx"), "Save"));
             s.Run("click " + sNewProject, "select Estimate!A7");
             Row(s, 7, "10", "110.25", "1.85", "0.06");
             s.Run("set A8 Lighting");
@@ -109,6 +109,29 @@ namespace MagiaTests
             Answer(BreakDown(true, false));
             s.Run("click BillMaterial");
             Assert.Equal(new[] { "Site", "3|Labour only|0|40", "1|Panelboard, 100A, 24 circuit|385|6", "" }, Lines(s, "BillOfMaterial", 25, 28));
+        }
+
+        [Fact]
+        public void RepeatedOrNumericNamesAndWideSheetsArePricedAndEachRunWritesItsRecordsFromTheStart()
+        {
+            // Project 24117, sheet Site renamed 24117 with 2026 in A1, a note in column AB and a subtitle Lighting as on Estimate.
+            Session s = Project("ribbon", "NewProject", "NewSheet", "24117");
+            s.App.ActiveWorkbook.Sheets["Site"].Name = "24117";
+            s.Run("select 24117!A1", "set A1 2026", "set AB3 note", "set A9 Lighting");
+            Row(s, 10, "1", "410.2", "385", "6");
+            Answer(BreakDown(true, true));
+            s.Run("click BillMaterial");
+            Assert.Equal(new[] { "24117", "", "Lighting", "1|Panelboard, 100A, 24 circuit|385|6", "",
+                "All 24117 Combined", "5|Duplex receptacle, 20A, with box and plate|62|3", "3|Panelboard, 100A, 24 circuit|1155|18", "",
+                "All 24117 Combined", "10|3/4\" EMT conduit with couplings and straps|18.5|0.6", "7|2x4 LED troffer, 40W|829.5|10.5",
+                "2|Single pole switch, 20A, with box and plate|29.2|1.3", "11|Duplex receptacle, 20A, with box and plate|136.4|6.6",
+                "3|Panelboard, 100A, 24 circuit|1155|18", "" }, Lines(s, "BillOfMaterial", 25, 40));
+
+            // A second run writes its records on the hidden sheet from the same row as the first.
+            s.App.ActiveWorkbook.Sheets["BillOfMaterial"].Delete();
+            Answer(BreakDown(true, true));
+            s.Run("click BillMaterial");
+            Assert.Equal("  B20 = START BILL OF MATERIAL", s.Run("print Hidden").Split('\n').Single(l => l.Contains("START")));
         }
     }
 }

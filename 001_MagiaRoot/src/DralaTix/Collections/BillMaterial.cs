@@ -37,8 +37,8 @@ namespace DralaTix
         private Excel::Application m_App;
         private DBConn m_DBConn;
         BMWorkSheet m_BMWSheet;
-        static private int m_WriteRow;
-        static private int m_nReadRow;
+        private int m_WriteRow;
+        private int m_nReadRow;
         public BillMaterial(Excel::Application App, BMWorkSheet BMWSheet)
         {
             m_App = App;
@@ -262,7 +262,7 @@ namespace DralaTix
                 nRow = rng.Rows.Count;
                 if (nRow > 3)
                 {
-                    if (ws.Range["A1"].Value == sSPCK)
+                    if (Convert.ToString(ws.Range["A1"].Value) == sSPCK)
                         bChkExists = true;
                     else
                     {
@@ -475,7 +475,7 @@ namespace DralaTix
             tRow.sLabel = sBILLMATSTART;
             if (WriteToSheet(wsMain, tRow, BMROWINFOCONST.bmiMainLabel) == false)
                 return nCount;
-            tRow.sLabel = wsMain.Range[DralaTix.Properties.Resources.IDS_SEC_CELL].Value;
+            tRow.sLabel = Convert.ToString(wsMain.Range[DralaTix.Properties.Resources.IDS_SEC_CELL].Value);
             nFnd = nState & 4;
             if (nFnd > 0)
                 nTblGlb = m_DBConn.CreateNewTable(tRow.sLabel);   // use section header as table name
@@ -496,11 +496,11 @@ namespace DralaTix
                     rng = ws.UsedRange;  // remember cell 1,1 is "A1"
                     nRow = rng.Rows.Count;
                     nCol = rng.Columns.Count;
-                    sRange = "A7:" + Convert.ToChar(64 + nCol) + Convert.ToString(nRow);
+                    sRange = "A7:" + GetColumnLetters(nCol) + Convert.ToString(nRow);
                     nFnd = nState & 1;
                     if (nFnd > 0)
                     {
-                        tRow.lTableId = m_DBConn.CreateNewTable(sSheet);   // use Sheet name as table name
+                        tRow.lTableId = m_DBConn.CreateNewTable(sSheet + "!" + sRange);   // use Sheet name and range as table name
                     }
                     else
                         tRow.lTableId = nTblGlb;
@@ -520,12 +520,12 @@ namespace DralaTix
                             nLblCnt = nLbl;
                             nLbl++;
                             sLabel = FindLabelWithInRange(ws, ref nLbl, nRow);
-                            tRow.lTableId = m_DBConn.CreateNewTable(sTitle);   // use subtitle as table name
+                            tRow.lTableId = m_DBConn.CreateNewTable(sSheet + "!A" + Convert.ToString(nLblCnt));   // use subtitle cell as table name
                             tRow.sLabel = sTitle;
                             if (sLabel.Length == 0)
                                 nLbl = nRow + 1;  // simulate find next quantity call
                             tRow.nRowCnt = (nLbl - 1) - (nLblCnt + 1);         // rows of data
-                            sRange = "A" + Convert.ToString(nLblCnt + 1) + ":" + Convert.ToChar(64 + nCol)
+                            sRange = "A" + Convert.ToString(nLblCnt + 1) + ":" + GetColumnLetters(nCol)
                                    + Convert.ToString(nLbl - 1);               // row # of quant - 1
                             tRow.sRange = sRange;
                             WriteToSheet(wsMain, tRow, BMROWINFOCONST.bmiSubSheetLabel);   // SubsheetLabel
@@ -569,7 +569,7 @@ namespace DralaTix
                 case BMROWINFOCONST.bmiProjectLabel:
                     {
                         rng.Value = BMROWINFOCONST.bmiProjectLabel;
-                        rng.Offset[0, 1].Value = bmRowInfo.sLabel;
+                        rng.Offset[0, 1].Value = "'" + bmRowInfo.sLabel;
                         rng.Offset[0, 2].Value = DralaTix.Properties.Resources.IDS_SPC_NAME;
                         rng.Offset[0, 3].Value = bmRowInfo.lTableId;
                         rng.Offset[0, 4].Value = "";
@@ -578,7 +578,7 @@ namespace DralaTix
                 case BMROWINFOCONST.bmiSheetLabel:
                     {
                         rng.Value = BMROWINFOCONST.bmiSheetLabel;
-                        rng.Offset[0, 1].Value = bmRowInfo.sLabel;
+                        rng.Offset[0, 1].Value = "'" + bmRowInfo.sLabel;
                         rng.Offset[0, 2].Value = bmRowInfo.nRowCnt;
                         rng.Offset[0, 3].Value = bmRowInfo.sRange;
                         rng.Offset[0, 4].Value = bmRowInfo.lTableId;
@@ -587,7 +587,7 @@ namespace DralaTix
                 case BMROWINFOCONST.bmiSubSheetLabel:
                     {
                         rng.Value = BMROWINFOCONST.bmiSubSheetLabel;
-                        rng.Offset[0, 1].Value = bmRowInfo.sLabel;
+                        rng.Offset[0, 1].Value = "'" + bmRowInfo.sLabel;
                         rng.Offset[0, 2].Value = bmRowInfo.nRowCnt;
                         rng.Offset[0, 3].Value = bmRowInfo.sRange;
                         rng.Offset[0, 4].Value = bmRowInfo.lTableId;
@@ -705,6 +705,17 @@ namespace DralaTix
                     sChr = sRange.Substring(nBeg, 1);
                 } while (Char.IsLetter(sChr[0]) == true);
                 sRet = sRange.Substring(0, nBeg) + Convert.ToString(nNewRow);
+            }
+            return sRet;
+        }
+        private string GetColumnLetters(int nCol)
+        {   // 1 is "A", 27 is "AA"
+            string sRet = "";
+            while (nCol > 0)
+            {
+                nCol--;
+                sRet = Convert.ToChar(65 + nCol % 26) + sRet;
+                nCol = nCol / 26;
             }
             return sRet;
         }
