@@ -27,7 +27,7 @@ namespace MagiaTests
             Dialogs.Watch();
             Directory.CreateDirectory(sData);
             if (bTemplate)
-                File.Copy(Path.Combine(Root, "001_MagiaRoot", "Data", "MagiaT.xltx"), Path.Combine(sData, "MagiaT.xltx"));
+                File.Copy(Path.Combine(Root, "DralaTix", "Data", "MagiaT.xltx"), Path.Combine(sData, "MagiaT.xltx"));
             Start(sMode);
         }
 
