@@ -58,7 +58,7 @@ namespace DralaTix
             string sheetName = Properties.Resources.IDS_SHT_NAME;
             string secCell = Properties.Resources.IDS_SEC_CELL;
             dynamic worksheet = wb.Worksheets[sheetName];
-            worksheet.Range[secCell].value = sFile;
+            worksheet.Range[secCell].Value = sFile;
         }
 
         private void m_App_WorkbookActivate(Excel.Workbook wb)

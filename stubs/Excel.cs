@@ -418,7 +418,6 @@ namespace Microsoft.Office.Interop.Excel
             }
         }
 
-        public dynamic value { get { return Value; } set { Value = value; } }
         public dynamic Value2 { get { return Value; } set { Value = value; } }
         public dynamic get_Value(object RangeValueDataType) { return Value; }
         public void set_Value(object RangeValueDataType, object v) { Value = v; }

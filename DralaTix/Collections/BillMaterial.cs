@@ -130,26 +130,26 @@ namespace DralaTix
             }
             for (i = 1; i <= nRows; i++)
             {
-                oVal = rng.Cells[i, anCols[0]].value; // quantity cell
+                oVal = rng.Cells[i, anCols[0]].Value; // quantity cell
                 if (oVal != null && oVal.GetType() == dCmp.GetType())
                 {
                     tRow.dQuant = (double)oVal;
                     if (tRow.dQuant > 0)
                     { // ignore row if no quantity
-                        if (anCols[1] > 0 && rng.Cells[i, anCols[1]].value != null)
-                            tRow.sDescp = rng.Cells[i, anCols[1]].value;
+                        if (anCols[1] > 0 && rng.Cells[i, anCols[1]].Value != null)
+                            tRow.sDescp = rng.Cells[i, anCols[1]].Value;
                         else
                             tRow.sDescp = "";  // Description column not present
-                        if (anCols[2] > 0 && rng.Cells[i, anCols[2]].value != null)
-                            tRow.dCode = (double)rng.Cells[i, anCols[2]].value;
+                        if (anCols[2] > 0 && rng.Cells[i, anCols[2]].Value != null)
+                            tRow.dCode = (double)rng.Cells[i, anCols[2]].Value;
                         else
                             tRow.dCode = 0.0;  // Gartalio Code column not present
-                        if (anCols[3] > 0 && rng.Cells[i, anCols[3]].value != null)
-                            tRow.dMatE = (double)rng.Cells[i, anCols[3]].value;
+                        if (anCols[3] > 0 && rng.Cells[i, anCols[3]].Value != null)
+                            tRow.dMatE = (double)rng.Cells[i, anCols[3]].Value;
                         else
                             tRow.dMatE = 0.0f;  // Material Extension column not present
-                        if (anCols[4] > 0 && rng.Cells[i, anCols[4]].value != null)
-                            tRow.dLabE = (double)rng.Cells[i, anCols[4]].value;
+                        if (anCols[4] > 0 && rng.Cells[i, anCols[4]].Value != null)
+                            tRow.dLabE = (double)rng.Cells[i, anCols[4]].Value;
                         else
                             tRow.dLabE = 0.0f;  // Lab Ext column not present
                         tRow.sUPC = DralaTix.Properties.Resources.IDS_USER_VAL;
