@@ -34,12 +34,12 @@ namespace DralaTix
             bmaReadFromDatabase,
             bmaCombineDatabase
         }
-        private Excel::Application m_App;
+        private Excel.Application m_App;
         private DBConn m_DBConn;
         BMWorkSheet m_BMWSheet;
         private int m_WriteRow;
         private int m_nReadRow;
-        public BillMaterial(Excel::Application App, BMWorkSheet BMWSheet)
+        public BillMaterial(Excel.Application App, BMWorkSheet BMWSheet)
         {
             m_App = App;
             m_BMWSheet = BMWSheet;
@@ -108,7 +108,7 @@ namespace DralaTix
             }
             return bRet;
         }
-        private int CollectInfoByRange(Excel::Range rng, int nDbId, int nRowProg, int nRowCnt)
+        private int CollectInfoByRange(Excel.Range rng, int nDbId, int nRowProg, int nRowCnt)
         {
             int nCtr = 0;
             int i;
@@ -117,7 +117,7 @@ namespace DralaTix
             double dCmp = 0.0f;
             object oVal;
             RowType tRow = new RowType();
-            Excel::Worksheet ws;
+            Excel.Worksheet ws;
             int[] anCols = new int[5];  // 0=Quant,1=Desc,2=Code,3=Mat_ext,4=Lab_ext
             nRows = rng.Rows.Count;
             ws = rng.Worksheet;
@@ -179,7 +179,7 @@ namespace DralaTix
             }
             return nCtr;
         }
-        private bool DetermineWorksheetColumns(Excel::Worksheet ws, int[] anCols)
+        private bool DetermineWorksheetColumns(Excel.Worksheet ws, int[] anCols)
         {
             bool bRet = false;
             string sTitle;
@@ -210,9 +210,9 @@ namespace DralaTix
             anCols[nCtr] = nCol;
             return true;
         }
-        private int FindColumnTitle(Excel::Worksheet ws, string sColTitle)
+        private int FindColumnTitle(Excel.Worksheet ws, string sColTitle)
         {
-            Excel::Range rng = ws.UsedRange;
+            Excel.Range rng = ws.UsedRange;
             Excel.Range fnd = rng.Cells.Find(
                  sColTitle, Missing.Value,
                  Missing.Value, Missing.Value, Missing.Value,
@@ -224,7 +224,7 @@ namespace DralaTix
             }
             return 0;
         }
-        private int FindSpecialMark(Excel::Worksheet ws)
+        private int FindSpecialMark(Excel.Worksheet ws)
         {
             int i;
             int idx = -1;
@@ -247,8 +247,8 @@ namespace DralaTix
             int nShts;
             int nRow;
             int i;
-            Excel::Worksheet ws;
-            Excel::Range rng, fnd;
+            Excel.Worksheet ws;
+            Excel.Range rng, fnd;
             bool bChkExists = false;
             string sSPCK = DralaTix.Properties.Resources.IDS_SPC_NAME;
             nShts = m_App.Worksheets.Count;
@@ -257,7 +257,7 @@ namespace DralaTix
             anSheet = new int[nShts];
             for (i = 0; i < nShts - 1; i++)
             {
-                ws = (Excel::Worksheet)m_App.Worksheets[i + 1];
+                ws = (Excel.Worksheet)m_App.Worksheets[i + 1];
                 rng = ws.UsedRange;
                 nRow = rng.Rows.Count;
                 if (nRow > 3)
@@ -323,13 +323,13 @@ namespace DralaTix
             string sSheet2 = "";
             int nTblGlb = 0;
             int nTblAct = 0; //local table 
-            Excel::Workbook wbLog;
-            Excel::Worksheet wsMain, ws;
+            Excel.Workbook wbLog;
+            Excel.Worksheet wsMain, ws;
             int nRowProg = 0;
             int nCollected = 0;
             int nTbl = 0;
             string sRange;
-            Excel::Range rngSrc;
+            Excel.Range rngSrc;
 
             BILLMATROWINFO tLocal = new BILLMATROWINFO();
             BILLMATROWINFO tInpt = new BILLMATROWINFO();
@@ -460,9 +460,9 @@ namespace DralaTix
             string sTitle, sLabel;
             string sSheet;
             string sRange;
-            Excel::Workbook wbLog;
-            Excel::Worksheet wsMain, ws;
-            Excel::Range rng;
+            Excel.Workbook wbLog;
+            Excel.Worksheet wsMain, ws;
+            Excel.Range rng;
             BILLMATROWINFO tRow = new BILLMATROWINFO();
             m_App.DisplayStatusBar = true;
             nBeg = 0;
@@ -547,14 +547,14 @@ namespace DralaTix
             return nCount;
         }
 
-        private bool WriteToSheet(Excel::Worksheet ws, BILLMATROWINFO bmRowInfo,
+        private bool WriteToSheet(Excel.Worksheet ws, BILLMATROWINFO bmRowInfo,
                                   BMROWINFOCONST bmType, bool bAdvanceCnt = true)
         {
             bool bRet = false;
 
             if (m_WriteRow == 0)
                 m_WriteRow = BILLMATSTART;
-            Excel::Range rng = ws.Range["A" + Convert.ToString(m_WriteRow)];
+            Excel.Range rng = ws.Range["A" + Convert.ToString(m_WriteRow)];
             switch (bmType)
             {
                 case BMROWINFOCONST.bmiMainLabel:
@@ -599,14 +599,14 @@ namespace DralaTix
                 m_WriteRow++;
             return bRet;
         }
-        private bool ReadFromSheet(Excel::Worksheet ws, ref BILLMATROWINFO bmRowInfo,
+        private bool ReadFromSheet(Excel.Worksheet ws, ref BILLMATROWINFO bmRowInfo,
                                   ref BMROWINFOCONST bmType, bool bAdvanceCnt = true)
         {
             bool bRet = false;
 
             if (m_nReadRow == 0)
                 m_nReadRow = BILLMATSTART;
-            Excel::Range rng = ws.Range["A" + Convert.ToString(m_nReadRow)];
+            Excel.Range rng = ws.Range["A" + Convert.ToString(m_nReadRow)];
             bmType = (BMROWINFOCONST)rng.Value;
             switch (bmType)
             {
@@ -639,12 +639,12 @@ namespace DralaTix
                 m_nReadRow++;
             return bRet;
         }
-        private string FindLabelWithInRange(Excel::Worksheet ws, ref int nStart, int nStop)
+        private string FindLabelWithInRange(Excel.Worksheet ws, ref int nStart, int nStop)
         {  // return empty string if none
             string sRet = "";
             string sCmp = "";
             object oValue;
-            Excel::Range rng;
+            Excel.Range rng;
             int i = nStart;
             do
             {
