@@ -289,26 +289,26 @@ namespace DralaTix
         }
         private bool ConvertStringToRowType(string sInput, ref RowType Row)
         {
-            char cComma = '\t';
+            char cTab = '\t';
             string sVal;
             int nStart;
             int nStop;
-            nStart = sInput.IndexOf(cComma);
+            nStart = sInput.IndexOf(cTab);
             if (nStart == -1)
                 return false;
-            nStop = sInput.IndexOf(cComma, nStart + 1);
+            nStop = sInput.IndexOf(cTab, nStart + 1);
             sVal = sInput.Substring(nStart + 1, nStop - nStart - 1);
             Row.dQuant = Convert.ToDouble(sVal);
-            nStart = sInput.IndexOf(cComma, nStop + 1);
+            nStart = sInput.IndexOf(cTab, nStop + 1);
             sVal = sInput.Substring(nStop + 1, nStart - nStop - 1);
             Row.sDescp = sVal;
-            nStop = sInput.IndexOf(cComma, nStart + 1);
+            nStop = sInput.IndexOf(cTab, nStart + 1);
             sVal = sInput.Substring(nStart + 1, nStop - nStart - 1);
             Row.sUPC = sVal;
-            nStart = sInput.IndexOf(cComma, nStop + 1);
+            nStart = sInput.IndexOf(cTab, nStop + 1);
             sVal = sInput.Substring(nStop + 1, nStart - nStop - 1);
             Row.sLabId = sVal;
-            nStop = sInput.IndexOf(cComma, nStart + 1);
+            nStop = sInput.IndexOf(cTab, nStart + 1);
             sVal = sInput.Substring(nStart + 1, nStop - nStart - 1);
             Row.dMatE = Convert.ToDouble(sVal);
             sVal = sInput.Substring(nStop + 1);
