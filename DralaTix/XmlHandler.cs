@@ -15,12 +15,12 @@ namespace DralaTix
             m_sDataPath = GetMainDataPath();
             if (!ReadParms()) {
                 InitializeValues();
-                WritePrams();
+                WriteParms();
             }
             else {
                 if (m_sTemplatePath == "Data") {
                     m_sTemplatePath = m_sDataPath;
-                    WritePrams();
+                    WriteParms();
                 }
             }
         }
@@ -30,11 +30,11 @@ namespace DralaTix
             get 
             {
                 int nIndex = 0;
-                int[] sOut = new int[9];
+                int[] arOut = new int[9];
                 for (; nIndex < 9; nIndex++) {
-                    sOut[nIndex] = m_arSheetColSize[nIndex];
+                    arOut[nIndex] = m_arSheetColSize[nIndex];
                 }
-                return sOut;
+                return arOut;
             }
             set
             {
@@ -47,7 +47,7 @@ namespace DralaTix
                     }
                 }
                 if (bChg) {
-                    WritePrams();
+                    WriteParms();
                 }
             }
         }
@@ -59,7 +59,7 @@ namespace DralaTix
                 int nComp = String.Compare(value, m_sSheetTitle);
                 if ((nComp != 0) && !String.IsNullOrEmpty(value)) {
                     m_sSheetTitle = value;
-                    WritePrams();
+                    WriteParms();
                 }
             }
         }
@@ -71,7 +71,7 @@ namespace DralaTix
                 int nComp = String.Compare(value,m_sTemplatePath);
                 if ((nComp != 0) && (value.Length > 0)) {
                     m_sTemplatePath = value;
-                    WritePrams();
+                    WriteParms();
                 }
             }
         }
@@ -83,7 +83,7 @@ namespace DralaTix
                 int nComp = m_sTemplate.CompareTo(value);
                 if ((nComp != 0) && (value.Length > 0)) {
                     m_sTemplate = value;
-                    WritePrams();
+                    WriteParms();
                 }
             }
         }
@@ -191,7 +191,7 @@ namespace DralaTix
             return ret;
         }
 
-        private void WritePrams()
+        private void WriteParms()
         {
             string sPrmPath = m_sDataPath;
             sPrmPath += @"\Sheet.xml";
