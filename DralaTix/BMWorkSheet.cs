@@ -28,13 +28,12 @@ namespace DralaTix
             if (sLabelName.Length == 0) {
                 return ret;
             }
-            if (((LabelType) < LabelTypes.ltSheetLabel) 
+            if ((LabelType < LabelTypes.ltSheetLabel) 
                 || (LabelType > LabelTypes.ltInterLabel)) {
 
                 return ret;
             }
-            LabelTypes eType = LabelType;
-            switch (eType) { 
+            switch (LabelType) { 
                 case LabelTypes.ltSheetLabel:
                     bBold = true;
                     nFontSize = 12;
@@ -58,7 +57,7 @@ namespace DralaTix
             XlCell.Font.OutlineFont = false;
             XlCell.Font.Shadow = false;
             XlCell.Font.Underline = Excel.XlUnderlineStyle.xlUnderlineStyleNone;
-            XlCell.Font.ColorIndex = (int)Excel.Constants.xlAutomatic;
+            XlCell.Font.ColorIndex = Excel.Constants.xlAutomatic;
             XlCell.Value2 = sLabelName;
 
             m_nRow++;

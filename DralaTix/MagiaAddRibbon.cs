@@ -125,7 +125,7 @@ namespace DralaTix
         private void RemoveMagia_Click(object sender, RibbonControlEventArgs e)
         {
             if (m_bMagiaActive) {
-                (m_MagiaCtrl).ReleaseObjects();
+                m_MagiaCtrl.ReleaseObjects();
             }
         }
 

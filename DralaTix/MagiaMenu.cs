@@ -98,12 +98,11 @@ namespace DralaTix
             CommandBarControl cbAddinMenu = null;
             CommandBar cbWorkSheet = null;
             object missing = Missing.Value;
-            string cbname = CBR_NAME;
             
             try
             {
                 // Add new command menu at position 10 in Worksheet Menu Bar.
-                cbWorkSheet = m_App.CommandBars[cbname];
+                cbWorkSheet = m_App.CommandBars[CBR_NAME];
                 cbAddinMenu = cbWorkSheet.Controls.Add(MsoControlType.msoControlPopup, missing, missing, 10, true);
                 cbAddinMenu.Caption = sCaption;
 
@@ -286,7 +285,7 @@ namespace DralaTix
 
             if (m_App != null)
             {
-                file = ((Microsoft.Office.Interop.Excel._Application)m_App).GetOpenFilename("Microsoft Excel Workbook (*.xls), *.xls",
+                file = m_App.GetOpenFilename("Microsoft Excel Workbook (*.xls), *.xls",
                     1, Missing.Value, Missing.Value, Missing.Value);
 
                 if (!(file is string))

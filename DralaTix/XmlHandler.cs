@@ -197,7 +197,7 @@ namespace DralaTix
             sPrmPath += @"\Sheet.xml";
             XmlWriterSettings settings = new XmlWriterSettings();
             settings.Indent = true;
-            settings.IndentChars = ("    ");
+            settings.IndentChars = "    ";
             try {
                 using (XmlWriter writer = XmlWriter.Create(sPrmPath, settings)) {
                     writer.WriteStartDocument();
@@ -286,9 +286,8 @@ namespace DralaTix
         private String GetHKLMProfileString(String sRegPath,String sItem,String sEmp)
         {
             String sRet;
-            object obj = sEmp;
             String sPath = "HKEY_LOCAL_MACHINE\\" + sRegPath;
-            sRet = (String)Registry.GetValue(sPath,sItem,obj);
+            sRet = (String)Registry.GetValue(sPath,sItem,sEmp);
             return sRet;
         }
         
